@@ -1001,7 +1001,7 @@ namespace AudioGame
             }
         }
 
-        public void doStampInEffect(string txt, Texture2D sprite, Vector2 pos, Color col, float rot, float finalScale, float startDelay, bool center, bool drawBorder)
+        public void doStampInEffect(string txt, Texture2D sprite, Vector2 pos, Color col, float rot, float finalScale, float startDelay, bool center = true, bool drawBorder = false)
         {
             spotEffect.Add(new CspotEffect(game));
             int lastIdx = spotEffect.Count - 1;

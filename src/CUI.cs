@@ -9,7 +9,7 @@ namespace AudioGame
         private int val;
         private string txt;
         private string subTxt;
-        private Microsoft.Xna.Framework.Graphics.Color col;
+        private Microsoft.Xna.Framework.Color col;
         /// <summary>
         /// Highlight amount from 0 to 1: rises by 0.1 a frame while selected and decays by x0.95 a
         /// frame otherwise.
@@ -25,8 +25,8 @@ namespace AudioGame
         public void setSubTxt(string t) { subTxt = t; }
         public void setCentered(bool val) { centered = val; }
         public bool getCentered() { return centered; }
-        public void setColour(Microsoft.Xna.Framework.Graphics.Color ncol) { col = ncol; }
-        public Microsoft.Xna.Framework.Graphics.Color getColour() { return col; }
+        public void setColour(Microsoft.Xna.Framework.Color ncol) { col = ncol; }
+        public Microsoft.Xna.Framework.Color getColour() { return col; }
     }
 
 
@@ -216,7 +216,7 @@ namespace AudioGame
             Microsoft.Xna.Framework.Vector2 cp = Microsoft.Xna.Framework.Vector2.Zero; //center point
             Microsoft.Xna.Framework.Vector2 pos; // temp pos on screen
 
-            Microsoft.Xna.Framework.Graphics.Color col;
+            Microsoft.Xna.Framework.Color col;
             col = game.colWhite;
 
             if (item.Count == 0) { return; }
@@ -349,7 +349,7 @@ namespace AudioGame
             game.spriteBatch.Begin();
         }
 
-        public void addItem(int val, string txt, string subTxt, bool centered, Microsoft.Xna.Framework.Graphics.Color col)
+        public void addItem(int val, string txt, string subTxt, bool centered, Microsoft.Xna.Framework.Color col)
         {
             item.Add(new CmenuItem());
             int idx = item.Count - 1;
@@ -380,7 +380,7 @@ namespace AudioGame
 
             Microsoft.Xna.Framework.Vector2 pos2 = Microsoft.Xna.Framework.Vector2.Zero;
             Microsoft.Xna.Framework.Vector2 s;
-            Microsoft.Xna.Framework.Graphics.Color col;
+            Microsoft.Xna.Framework.Color col;
             // Needs selectIdx to be valid; draw() clamps it before calling.
             col = item[selectIdx].getColour();
 

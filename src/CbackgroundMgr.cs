@@ -298,7 +298,7 @@ namespace AudioGame
 
         public void draw()
         {
-            Microsoft.Xna.Framework.Graphics.Color color;
+            Microsoft.Xna.Framework.Color color;
 
             for (int i = 0; i < maxBg; i++)
             {
@@ -349,7 +349,7 @@ namespace AudioGame
 
         private void drawStars()
         {
-            Microsoft.Xna.Framework.Graphics.Color color;
+            Microsoft.Xna.Framework.Color color;
 
 
             for (int i = 0; i < maxStars; i++)

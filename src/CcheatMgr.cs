@@ -37,6 +37,16 @@ namespace AudioGame
 
     public void process()
     {
+      // Player one's D-pad presses, the last six kept, oldest first
+      foreach(Buttons b in new Buttons[] { Buttons.DPadUp, Buttons.DPadDown, Buttons.DPadLeft, Buttons.DPadRight })
+      {
+        if(game.padState[0].IsButtonDown(b) && game.oldPadState[0].IsButtonUp(b))
+        {
+          buttonList.Add(b);
+          if(buttonList.Count > 6) buttonList.RemoveAt(0);
+          checkCheat();
+        }
+      }
     }
 
     //--------

@@ -24,8 +24,8 @@ public class CconfirmUI
 
     int X = game.safeX;
     int Y = 100;
-    int W = GFXCONST.HORIZONTAL_REALESTATE-(X+X);
-    int H = GFXCONST.VERTICAL_REALESTATE-(Y+Y);
+    int W = Game1.width-(X+X);
+    int H = Game1.height-(Y+Y);
 
     menu.setPosSize(X,Y,W,H);
 

@@ -155,7 +155,7 @@ namespace AudioGame
             col.A = (byte)255;
             col.R = col.G = col.B = grey;
             s = scale;
-            game.spriteDraw(null, pos, col, (float)rot, (float)s, false, false, 15, Esprite._01 + spriteOffest);
+            game.spriteDraw(null, pos, col, (float)rot, (float)s, false, false, 15, Esprite.Debris + spriteOffest);
         }
 
         private void drawFlash()

@@ -298,25 +298,25 @@ public class CgameMgr
 
              if (pInst.mirror)
              {
-                lPat.endX = (int)GFXCONST.HORIZONTAL_REALESTATE-lPat.endX;
+                lPat.endX = (int)Game1.width-lPat.endX;
                 lPat.endXinc = -lPat.endXinc;
 
                 lPat.incVelX = -lPat.incVelX;
                 lPat.startVelX = -lPat.startVelX;
 
-                lPat.startX = (int)GFXCONST.HORIZONTAL_REALESTATE-lPat.startX;
+                lPat.startX = (int)Game1.width-lPat.startX;
                 lPat.startXinc = -lPat.startXinc;
              }
 
              if (pInst.flip)
              {
-                lPat.endY = (int)GFXCONST.VERTICAL_REALESTATE-lPat.endY;
+                lPat.endY = (int)Game1.height-lPat.endY;
                 lPat.endYinc = -lPat.endYinc;
 
                 lPat.incVelY = -lPat.incVelY;
                 lPat.startVelY = -lPat.startVelY;
 
-                lPat.startY = (int)GFXCONST.VERTICAL_REALESTATE-lPat.startY;
+                lPat.startY = (int)Game1.height-lPat.startY;
                 lPat.startYinc = -lPat.startYinc;
              }
 
@@ -326,45 +326,45 @@ public class CgameMgr
 
              if (pInst.flipX2)
              {
-                rPat.endX = (int)GFXCONST.HORIZONTAL_REALESTATE-rPat.endX;
+                rPat.endX = (int)Game1.width-rPat.endX;
                 rPat.endXinc = -rPat.endXinc;
 
                 rPat.incVelX = -rPat.incVelX;
                 rPat.startVelX = -rPat.startVelX;
 
-                rPat.startX = (int)GFXCONST.HORIZONTAL_REALESTATE-rPat.startX;
+                rPat.startX = (int)Game1.width-rPat.startX;
                 rPat.startXinc = -rPat.startXinc;
              }
              else
              if (pInst.flipY2)
              {
-                rPat.endY = (int)GFXCONST.VERTICAL_REALESTATE-rPat.endY;
+                rPat.endY = (int)Game1.height-rPat.endY;
                 rPat.endYinc = -rPat.endYinc;
 
                 rPat.incVelY = -rPat.incVelY;
                 rPat.startVelY = -rPat.startVelY;
 
-                rPat.startY = (int)GFXCONST.VERTICAL_REALESTATE-rPat.startY;
+                rPat.startY = (int)Game1.height-rPat.startY;
                 rPat.startYinc = -rPat.startYinc;
              }
              else
              {
-                rPat.endX = (int)GFXCONST.HORIZONTAL_REALESTATE-rPat.endX;
+                rPat.endX = (int)Game1.width-rPat.endX;
                 rPat.endXinc = -rPat.endXinc;
 
                 rPat.incVelX = -rPat.incVelX;
                 rPat.startVelX = -rPat.startVelX;
 
-                rPat.startX = (int)GFXCONST.HORIZONTAL_REALESTATE-rPat.startX;
+                rPat.startX = (int)Game1.width-rPat.startX;
                 rPat.startXinc = -rPat.startXinc;
 
-                rPat.endY = (int)GFXCONST.VERTICAL_REALESTATE-rPat.endY;
+                rPat.endY = (int)Game1.height-rPat.endY;
                 rPat.endYinc = -rPat.endYinc;
 
                 rPat.incVelY = -rPat.incVelY;
                 rPat.startVelY = -rPat.startVelY;
 
-                rPat.startY = (int)GFXCONST.VERTICAL_REALESTATE-rPat.startY;
+                rPat.startY = (int)Game1.height-rPat.startY;
                 rPat.startYinc = -rPat.startYinc;
              }
 
@@ -394,15 +394,15 @@ public class CgameMgr
 
              // Start positions are pushed outside the screen, beyond the nearer edge on each axis,
              // so ships fly in.
-             if (X<GFXCONST.HORIZONTAL_REALESTATE/2)
+             if (X<Game1.width/2)
                X = (int)System.Math.Min(X,-game.safeX);
              else
-               X = (int)System.Math.Max(X,GFXCONST.HORIZONTAL_REALESTATE+game.safeX);
+               X = (int)System.Math.Max(X,Game1.width+game.safeX);
 
-             if (Y<GFXCONST.VERTICAL_REALESTATE/2)
+             if (Y<Game1.height/2)
                Y = (int)System.Math.Min(Y,-game.safeY);
              else
-               Y = (int)System.Math.Max(Y,GFXCONST.VERTICAL_REALESTATE+game.safeY);
+               Y = (int)System.Math.Max(Y,Game1.height+game.safeY);
 
              int idx = game.shipMgr.createShip(shipType,false,X,Y,pInst.patId,overlap,pInst.aimAtPlayer1);
 
@@ -415,9 +415,9 @@ public class CgameMgr
 
              // The aim point is kept inside the safe area.
              X = (int)System.Math.Max(X,game.safeX);
-             X = (int)System.Math.Min(X,GFXCONST.HORIZONTAL_REALESTATE-game.safeX);
+             X = (int)System.Math.Min(X,Game1.width-game.safeX);
              Y = (int)System.Math.Max(Y,game.safeY);
-             Y = (int)System.Math.Min(Y,GFXCONST.VERTICAL_REALESTATE-game.safeY);
+             Y = (int)System.Math.Min(Y,Game1.height-game.safeY);
 
              game.vecTmp.X = X;
              game.vecTmp.Y = Y;
@@ -447,15 +447,15 @@ public class CgameMgr
                X = rPat.startX+rPat.startXinc*pInst.shipNum;
                Y = rPat.startY+rPat.startYinc*pInst.shipNum;
 
-               if (X<GFXCONST.HORIZONTAL_REALESTATE/2)
+               if (X<Game1.width/2)
                  X = (int)System.Math.Min(X,-game.safeX);
                else
-                 X = (int)System.Math.Max(X,GFXCONST.HORIZONTAL_REALESTATE+game.safeX);
+                 X = (int)System.Math.Max(X,Game1.width+game.safeX);
 
-               if (Y<GFXCONST.VERTICAL_REALESTATE/2)
+               if (Y<Game1.height/2)
                  Y = (int)System.Math.Min(Y,-game.safeY);
                else
-                 Y = (int)System.Math.Max(Y,GFXCONST.VERTICAL_REALESTATE+game.safeY);
+                 Y = (int)System.Math.Max(Y,Game1.height+game.safeY);
 
                 if (!game.isEitherPlayerInvincible())
                   idx = game.shipMgr.createShip(shipType,false,X,Y,pInst.patId+1,overlap,pInst.aimAtPlayer1);
@@ -464,9 +464,9 @@ public class CgameMgr
                Y = rPat.endY+rPat.endYinc*pInst.shipNum;
 
                X = (int)System.Math.Max(X,game.safeX);
-               X = (int)System.Math.Min(X,GFXCONST.HORIZONTAL_REALESTATE-game.safeX);
+               X = (int)System.Math.Min(X,Game1.width-game.safeX);
                Y = (int)System.Math.Max(Y,game.safeY);
-               Y = (int)System.Math.Min(Y,GFXCONST.VERTICAL_REALESTATE-game.safeY);
+               Y = (int)System.Math.Min(Y,Game1.height-game.safeY);
 
                game.vecTmp.X = X;
                game.vecTmp.Y = Y;
@@ -642,8 +642,8 @@ public class CgameMgr
         bool bSuperBoss = false;
         string sWarning = strings.Warning;
 
-        game.spotEffectMgr.doStampOutEffect(sWarning,null,new Vector2(GFXCONST.HORIZONTAL_REALESTATE/2,GFXCONST.VERTICAL_REALESTATE-(game.safeY+numPatInst)), game.colourMgr.getColour(0),0.0f, 1.0f, 2.0f,false);
-        game.spotEffectMgr.doStampOutEffect(sWarning,null,new Vector2(GFXCONST.HORIZONTAL_REALESTATE/2,GFXCONST.VERTICAL_REALESTATE-(game.safeY+numPatInst)), game.colourMgr.getColour(1),0.0f, 1.0f, 1.9f,true);
+        game.spotEffectMgr.doStampOutEffect(sWarning,null,new Vector2(Game1.width/2,Game1.height-(game.safeY+numPatInst)), game.colourMgr.getColour(0),0.0f, 1.0f, 2.0f,false);
+        game.spotEffectMgr.doStampOutEffect(sWarning,null,new Vector2(Game1.width/2,Game1.height-(game.safeY+numPatInst)), game.colourMgr.getColour(1),0.0f, 1.0f, 1.9f,true);
 
         lastWaveWasBoss = true;
         incPatMagicNum();
@@ -757,7 +757,7 @@ public class CgameMgr
       // A super bomb pickup drops every 4 to 7 waves.
       if (wavesToBombPickup==0)
       {
-          game.multiplierMgr.addPickUp(new Vector2(GFXCONST.HORIZONTAL_REALESTATE*0.5f,0.0f),pickupType.superBomb,true);
+          game.multiplierMgr.addPickUp(new Vector2(Game1.width*0.5f,0.0f),pickupType.superBomb,true);
           wavesToBombPickup = 4 + patMagicNumber%4;
       }
 
@@ -904,51 +904,51 @@ public class CgameMgr
     {
       // The boss enters from the top or bottom within the first third of the width, or from the
       // side within the first third of the height.
-      pat[idx].startX = patMagicNumber%(GFXCONST.HORIZONTAL_REALESTATE/3);
+      pat[idx].startX = patMagicNumber%(Game1.width/3);
       pat[idx].startY = -game.safeY*2;
     }
     else
     {
       pat[idx].startX = -game.safeX*2;
-      pat[idx].startY = patMagicNumber%(GFXCONST.VERTICAL_REALESTATE/3);
+      pat[idx].startY = patMagicNumber%(Game1.height/3);
     }
 
     incPatMagicNum();
     if (patMagicNumber%2==0)
-      pat[idx].startY = (int)GFXCONST.VERTICAL_REALESTATE-pat[idx].startY;
+      pat[idx].startY = (int)Game1.height-pat[idx].startY;
 
     if (superBoss)
     {
       // A super boss settles at a quarter of the width and mid-height, on a random side. A mini
       // boss settles near a random corner quadrant.
-      pat[idx].endX = GFXCONST.HORIZONTAL_REALESTATE/4;
-      pat[idx].endY = GFXCONST.VERTICAL_REALESTATE/2;
+      pat[idx].endX = Game1.width/4;
+      pat[idx].endY = Game1.height/2;
 
     incPatMagicNum();
       if (patMagicNumber%2==0)
-        pat[idx].endX = (int)GFXCONST.HORIZONTAL_REALESTATE-pat[idx].endX;
+        pat[idx].endX = (int)Game1.width-pat[idx].endX;
     incPatMagicNum();
       if (patMagicNumber%2==0)
-        pat[idx].endY = (int)GFXCONST.VERTICAL_REALESTATE-pat[idx].endY;
+        pat[idx].endY = (int)Game1.height-pat[idx].endY;
 
     incPatMagicNum();
       if (patMagicNumber%2==0)
-        pat[idx].startX = (int)GFXCONST.HORIZONTAL_REALESTATE-pat[idx].startX;
+        pat[idx].startX = (int)Game1.width-pat[idx].startX;
     incPatMagicNum();
       if (patMagicNumber%2==0)
-        pat[idx].startY = (int)GFXCONST.VERTICAL_REALESTATE-pat[idx].startY;
+        pat[idx].startY = (int)Game1.height-pat[idx].startY;
     }
     else
     {
-      pat[idx].endX = GFXCONST.HORIZONTAL_REALESTATE/4;
-      pat[idx].endY = GFXCONST.VERTICAL_REALESTATE/4;
+      pat[idx].endX = Game1.width/4;
+      pat[idx].endY = Game1.height/4;
 
       incPatMagicNum();
       if (patMagicNumber%2==0)
-        pat[idx].endX = (int)GFXCONST.HORIZONTAL_REALESTATE-pat[idx].endX;
+        pat[idx].endX = (int)Game1.width-pat[idx].endX;
       incPatMagicNum();
       if (patMagicNumber%2==0)
-        pat[idx].endY = (int)GFXCONST.VERTICAL_REALESTATE-pat[idx].endY;
+        pat[idx].endY = (int)Game1.height-pat[idx].endY;
 
     }
   }
@@ -961,19 +961,19 @@ public class CgameMgr
     if (patMagicNumber%2==0)
     {
       incPatMagicNum();
-      pat[idx].startX = patMagicNumber%(int)(GFXCONST.HORIZONTAL_REALESTATE);
+      pat[idx].startX = patMagicNumber%(int)(Game1.width);
       pat[idx].startY = -game.safeY*2;
     }
     else
     {
       incPatMagicNum();
       pat[idx].startX = -game.safeX*2;
-      pat[idx].startY = patMagicNumber%(int)(GFXCONST.VERTICAL_REALESTATE);
+      pat[idx].startY = patMagicNumber%(int)(Game1.height);
     }
 
     incPatMagicNum();
     if (patMagicNumber%2==0)
-      pat[idx].startY = (int)(GFXCONST.VERTICAL_REALESTATE)-pat[idx].startY;
+      pat[idx].startY = (int)(Game1.height)-pat[idx].startY;
 
     incPatMagicNum();
     // Per-ship offsets between -25 and 24 spread the ships of a pattern.

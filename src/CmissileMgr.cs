@@ -23,7 +23,7 @@ namespace AudioGame
         /// <summary>
         /// Indexed by (int)EMissleType; filled in loadContent, so entries are unset until then.
         /// </summary>
-        public Esprite[] spriteType = new Esprite[(int)EMissleType.Num];
+        public Esprite[] spriteType = new Esprite[(int)EMissleType.NumTypes];
 
         /// <summary>
         /// Counted during draw(true) and counted down by drawBlobMarker, which stops early once it
@@ -56,12 +56,12 @@ namespace AudioGame
 
         public void loadContent(Microsoft.Xna.Framework.Content.ContentManager content)
         {
-            spriteType[(int)EMissleType.Basic] = Esprite.photon3;
-            spriteType[(int)EMissleType.Player] = Esprite.photon3;
-            spriteType[(int)EMissleType.Burst] = Esprite.preFire;
+            spriteType[(int)EMissleType.Laser] = Esprite.photon3;
+            spriteType[(int)EMissleType.Missile] = Esprite.photon3;
+            spriteType[(int)EMissleType.Flare] = Esprite.preFire;
             spriteType[(int)EMissleType.AIBlob] = Esprite.photon3;
-            spriteType[(int)EMissleType.Melta] = Esprite.photon3;
-            spriteType[(int)EMissleType.AIBasic] = Esprite.photon2;
+            spriteType[(int)EMissleType.SuperBomb] = Esprite.photon3;
+            spriteType[(int)EMissleType.SuperBomb2] = Esprite.photon2;
             spriteType[(int)EMissleType.BossTurretFire] = Esprite.bossTurretFire;
         }
 

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 namespace AudioGame
@@ -55,13 +54,13 @@ namespace AudioGame
 			
 			
 			game.spotEffectMgr.doStampInEffect("WARNING",null,
-				new Vector2((float)(game.sizeX/2),(float)(game.sizeY-game.safeY-70)),
+				new Vector2((float)(Game1.width/2),(float)(Game1.height-game.safeY-70)),
 				col,0,0.8f,0.1f,true,false);
 			game.spotEffectMgr.doStampInEffect("Photosensitive Seizures",null,
-				new Vector2((float)(game.sizeX/2),(float)(game.sizeY-game.safeY-40)),
+				new Vector2((float)(Game1.width/2),(float)(Game1.height-game.safeY-40)),
 				col,0,0.6f,0.2f,true,false);
 			game.spotEffectMgr.doStampInEffect("This game uses full screen strobing effects",null,
-				new Vector2((float)(game.sizeX/2),(float)(game.sizeY-game.safeY-10)),
+				new Vector2((float)(Game1.width/2),(float)(Game1.height-game.safeY-10)),
 				col,0,0.6f,0.3f,true,false);	
 			
 			game.buttonBarUI.setButton(Ebuttons.A,true,"OK");

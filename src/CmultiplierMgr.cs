@@ -448,7 +448,7 @@ namespace AudioGame
                 flash = 0.2f;
             }
 
-            Microsoft.Xna.Framework.Graphics.Color color;
+            Microsoft.Xna.Framework.Color color;
             Esprite sprite = Esprite.Multiplier;
 
             foreach (CpickUp p in pickup)

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 namespace AudioGame
@@ -59,7 +58,7 @@ namespace AudioGame
 			//build ui
 
 			float offY = game.safeY+20;
-			float middleX = (float)(game.sizeX/2);
+			float middleX = (float)(Game1.width/2);
 			
 			game.spotEffectMgr.doStampInEffect("OPTIONS",null,
 				new Vector2(middleX,offY),game.colTitle,0,1.0f,0.2f,true,true);

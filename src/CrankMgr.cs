@@ -8,14 +8,12 @@ using System;
 using System.Linq;
 
 #if WINDOWS_PHONE
-using Microsoft.Devices;
-using Microsoft.Phone.Tasks;
 #endif
 
 namespace AudioGame
 {
 #if WINDOWS
-    using Color = Microsoft.Xna.Framework.Graphics.Color;
+    using Color = Microsoft.Xna.Framework.Color;
 #endif
 
     public class CrankMgr 

@@ -1860,7 +1860,7 @@ namespace AudioGame
             }
 
             game.vibeMgr.doKillRumble();
-            if (this.game.gameMode != EgameMode.Menu)
+            if (this.game.gameMode != EgameMode.MainMenu)
             {
                 game.audioMgr.playBigExplosion();
                 game.audioMgr.playBigExplosion();
@@ -1891,7 +1891,7 @@ namespace AudioGame
             }
 
             game.vibeMgr.doKillRumble();
-            if (this.game.gameMode != EgameMode.Menu)
+            if (this.game.gameMode != EgameMode.MainMenu)
             {
                 game.audioMgr.playBigExplosion();
                 game.audioMgr.playBigExplosion();

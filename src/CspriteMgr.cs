@@ -12,8 +12,8 @@ namespace AudioGame
         private SpriteSheetRuntime.SpriteSheet spriteSheet;
 
         // the 'cut out' sprites, NOT including sprite sheet mip levels created from MS sprite sheet mapper
-        public Microsoft.Xna.Framework.Rectangle[] spriteRect = new Microsoft.Xna.Framework.Rectangle[(int)Esprite.NumSprites];
-        public Microsoft.Xna.Framework.Vector2[] spriteOrigin = new Microsoft.Xna.Framework.Vector2[(int)Esprite.NumSprites];
+        public Microsoft.Xna.Framework.Rectangle[] spriteRect = new Microsoft.Xna.Framework.Rectangle[(int)Esprite.numTypes];
+        public Microsoft.Xna.Framework.Vector2[] spriteOrigin = new Microsoft.Xna.Framework.Vector2[(int)Esprite.numTypes];
 
 
         public CspriteMgr(Game1 gamePtr)
@@ -26,7 +26,7 @@ namespace AudioGame
             spriteSheet = content.Load<SpriteSheetRuntime.SpriteSheet>("SpriteSheet");
 
             // get all rect's and origin's
-            for (int idx = 0; idx < (int)Esprite.NumSprites; idx++)
+            for (int idx = 0; idx < (int)Esprite.numTypes; idx++)
             {
                 spriteRect[idx] = spriteSheet.SourceRectangle(idx);
                 // Origin is the rectangle centre relative to its own top-left, e.g. a rect at

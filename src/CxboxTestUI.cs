@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 namespace AudioGame
@@ -37,8 +36,8 @@ namespace AudioGame
 		{
 			Color col = Color.Yellow;
 			
-			float middleX = game.sizeX/2;
-			float middleY = game.sizeY/2;
+			float middleX = Game1.width/2;
+			float middleY = Game1.height/2;
 			
 			middleY -= 100;
 			

@@ -1234,7 +1234,7 @@ namespace AudioGame
 							sprCol2.A += (byte)(sprCol.A + 50);
 							boostCol2.X = boostCol * 0.6f;
 							boostCol2.Y = 1;
-							spriteBatch.Draw(sprSheetTex, pos, spriteMgr.spriteRect[(int)Esprite.whitePixel2], sprCol2, 0, spriteMgr.spriteOrigin[(int)Esprite.whitePixel2], boostCol2, SpriteEffects.None, 0.0f);
+							spriteBatch.Draw(sprSheetTex, pos, spriteMgr.spriteRect[(int)Esprite.whitePixel], sprCol2, 0, spriteMgr.spriteOrigin[(int)Esprite.whitePixel], boostCol2, SpriteEffects.None, 0.0f);
 						}
 
 					}
@@ -1286,7 +1286,7 @@ namespace AudioGame
 		/// Text scale is multiplied by fontScale (0.45), so a scale of 1.0 draws at 0.45 of the
 		/// font size.
 		/// </summary>
-		public void drawString(string txt, Vector2 pos, float rot, Color col, float scale, bool centered, bool centeredY, bool dropShadow, bool checkOverflow)
+		public void drawString(string txt, Vector2 pos, float rot, Color col, float scale, bool centered, bool centeredY, bool dropShadow, bool checkOverflow = false)
 		{
 			bool bb = true;
 
