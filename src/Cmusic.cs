@@ -73,7 +73,6 @@ namespace AudioGame
       PCLost = false;
 
       visData = new VisualizationData();
-      MediaPlayer.IsVisualizationEnabled = true;
       agc_f = 1.0f;
       agcBase_f = 1.0f;
       agc_s = 1.0f;
@@ -292,7 +291,7 @@ namespace AudioGame
     {
       // The PC check runs with PCMode forced on, then PCMode is restored so this call leaves the
       // mode as it found it.
-      if ( PCLost == false && game.gameMode == EgameMode.SelectMusicXbox && ml2 != null )
+      if ( PCLost == false && game.gameMode == EgameMode.SelectMusic && ml2 != null )
       {
         PCMode = true;
         if ( checkMediaLibrary( true ) == false )
@@ -305,7 +304,7 @@ namespace AudioGame
 
       try
       {
-        if ( game.gameMode == EgameMode.SelectMusicXbox && PCLost == false && ml2 != null )
+        if ( game.gameMode == EgameMode.SelectMusic && PCLost == false && ml2 != null )
         {
           int localCount = ml1.Albums.Count;
           int pcCount = ml2.Albums.Count;
@@ -353,7 +352,7 @@ namespace AudioGame
       startDelay = 1;
       startedNewSong = true;
       // On these screens the magic number is random rather than derived from the title.
-      if ( game.gameMode == EgameMode.SelectMusicXbox || game.gameMode == EgameMode.PressStartTheViz )
+      if ( game.gameMode == EgameMode.SelectMusic || game.gameMode == EgameMode.PressStartTheViz )
         currMagicNumber = game.rand.Next( 1000 );
     }
 
