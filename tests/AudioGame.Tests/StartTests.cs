@@ -1,0 +1,70 @@
+using System.IO;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace AudioGame.Tests
+{
+	public class StartTests
+	{
+		[Fact]
+		public void StartReachesTheMainMenuThroughTheLibraryScanSignedInLocally()
+		{
+			bool scanned = false;
+			GameHarness.Run(h =>
+			{
+				h.WaitForMode(EgameMode.MivaVex);
+				h.Frames(70);
+				h.Tap(Buttons.Start);
+				h.WaitForMode(EgameMode.PressStart);
+				h.Tap(Buttons.Start);
+				h.WaitFor(() => h.game.gameMode == EgameMode.Loading, "library scan");
+				scanned = true;
+				h.WaitForMode(EgameMode.MainMenu, 20000);
+
+				Assert.True(h.game.playerSignedIn);
+				Assert.True(h.game.saveMgr.getStorageDevice());
+				// The menu reads its nine items from the strings resource.
+				object menu = typeof(CmainMenuUI).GetField("mainMenu", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(h.game.mainMenuUI);
+				CUIMenu mainMenu = (CUIMenu)menu;
+				Assert.Equal(9, mainMenu.getNumItems());
+				Assert.Equal(strings.Play, mainMenu.getItem(1).getTxt());
+				Assert.All(new[] { 0, 1, 2, 4, 5, 8 }, i => Assert.False(string.IsNullOrEmpty(mainMenu.getItem(i).getTxt())));
+			});
+			Assert.True(scanned);
+		}
+
+		[Fact]
+		public void APcMusicFolderIsOfferedAsAMediaSourceAfterPressStart()
+		{
+			string pc = GameHarness.TempFolder();
+			Music.MakeAlbum(Path.Combine(pc, "Shared"), "Shared Album", "PC Artist", 1);
+			GameHarness.Run(h =>
+			{
+				h.WaitForMode(EgameMode.MivaVex);
+				h.Frames(70);
+				h.Tap(Buttons.Start);
+				h.WaitForMode(EgameMode.PressStart);
+				h.Tap(Buttons.Start);
+				h.WaitForMode(EgameMode.SelectMediaSource);
+			}, pcMusic: pc);
+		}
+
+		[Fact]
+		public void TheDPadSequenceTogglesInvincibility()
+		{
+			Buttons[] sequence = { Buttons.DPadRight, Buttons.DPadDown, Buttons.DPadRight, Buttons.DPadLeft, Buttons.DPadLeft, Buttons.DPadDown };
+			GameHarness.Run(h =>
+			{
+				h.WaitForMode(EgameMode.MivaVex);
+				h.Tap(Buttons.DPadUp);
+				foreach (Buttons b in sequence)
+					h.Tap(b);
+				Assert.True(h.game.cheatMgr.invincibiliyActive());
+
+				foreach (Buttons b in sequence)
+					h.Tap(b);
+				Assert.False(h.game.cheatMgr.invincibiliyActive());
+			});
+		}
+	}
+}
