@@ -183,9 +183,11 @@ namespace AudioGame.Tests
 			Tap(Buttons.A);
 			WaitForMode(EgameMode.SelectMusic);
 			Tap(Buttons.A);
-			Frames(30);
+			WaitFor(() => game.music.getLocalNumTracks() > 0, "track list");
 			Tap(Buttons.A);
 			WaitForMode(EgameMode.Difficulty);
+			// The difficulty screen takes no press for its first half second.
+			Frames(40);
 			Tap(Buttons.A);
 			WaitForMode(EgameMode.Playing);
 		}
