@@ -54,8 +54,10 @@ namespace AudioGame.Tests
 			Environment.SetEnvironmentVariable("AUDIOGAME_SAVE", save ?? TempFolder());
 			Directory.SetCurrentDirectory(AppContext.BaseDirectory);
 
-			// Mesa's GLX crashes when SDL makes a second GL context after the first game closed;
-			// its EGL does not.
+			// Mesa crashes when SDL makes a second GL context after the first game closed, unless
+			// it goes through EGL and the GL libraries stay loaded in between.
+			foreach (string library in new[] { "libEGL.so.1", "libGL.so.1", "libGLdispatch.so.0" })
+				System.Runtime.InteropServices.NativeLibrary.Load(library);
 			SDL_SetHint("SDL_VIDEO_X11_FORCE_EGL", "1");
 			GameHarness harness;
 			using (Game1 game = new Game1())
@@ -136,11 +138,13 @@ namespace AudioGame.Tests
 		}
 
 		/// <summary>
-		/// Waits for the screen and for the transition into it to end.
+		/// Waits for the screen, for the transition into it to end, and for the half second in
+		/// which screens take no press.
 		/// </summary>
 		public void WaitForMode(EgameMode mode, int maxFrames = 5000)
 		{
 			WaitFor(() => game.gameMode == mode && !game.transitionUI.isTransitionActive(), mode.ToString(), maxFrames);
+			Frames(40);
 		}
 
 		public void Press(Buttons button, bool down, int pad = 0)
@@ -167,7 +171,7 @@ namespace AudioGame.Tests
 		{
 			WaitForMode(EgameMode.MivaVex);
 			// The splash reads no input for its first second.
-			Frames(70);
+			Frames(30);
 			Tap(Buttons.Start);
 			WaitForMode(EgameMode.PressStart);
 			Tap(Buttons.Start);
@@ -186,8 +190,6 @@ namespace AudioGame.Tests
 			WaitFor(() => game.music.getLocalNumTracks() > 0, "track list");
 			Tap(Buttons.A);
 			WaitForMode(EgameMode.Difficulty);
-			// The difficulty screen takes no press for its first half second.
-			Frames(40);
 			Tap(Buttons.A);
 			WaitForMode(EgameMode.Playing);
 		}

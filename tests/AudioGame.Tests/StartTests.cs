@@ -13,7 +13,7 @@ namespace AudioGame.Tests
 			GameHarness.Run(h =>
 			{
 				h.WaitForMode(EgameMode.MivaVex);
-				h.Frames(70);
+				h.Frames(30);
 				h.Tap(Buttons.Start);
 				h.WaitForMode(EgameMode.PressStart);
 				h.Tap(Buttons.Start);
@@ -41,7 +41,7 @@ namespace AudioGame.Tests
 			GameHarness.Run(h =>
 			{
 				h.WaitForMode(EgameMode.MivaVex);
-				h.Frames(70);
+				h.Frames(30);
 				h.Tap(Buttons.Start);
 				h.WaitForMode(EgameMode.PressStart);
 				h.Tap(Buttons.Start);

@@ -1,0 +1,57 @@
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace AudioGame.Tests
+{
+	public class ServicesTests
+	{
+		[Fact]
+		public void UnlockingInTrialShowsTheMarketplaceErrorAndStaysInTrial()
+		{
+			GameHarness.Run(h =>
+			{
+				h.StartToMainMenu();
+				Assert.True(h.game.isTrialMode);
+				h.Tap(Buttons.X);
+				h.WaitForMode(EgameMode.Error);
+				h.Tap(Buttons.A);
+				h.WaitForMode(EgameMode.MainMenu);
+				Assert.True(h.game.isTrialMode);
+			});
+		}
+
+		[Fact]
+		public void AFinishedTrackIsSavedAndLoadedIntoANewGame()
+		{
+			string save = GameHarness.TempFolder();
+			Guide.SimulateTrialMode = false;
+			try
+			{
+				GameHarness.Run(h =>
+				{
+					h.StartToMainMenu();
+					// What the rank screen does once a track is over.
+					h.game.playerMgr.addSaveSong("Forward", Cmusic.defaultAlbumName, Cmusic.defaultArtistName, 123450, 1.0f, false);
+					h.game.playerMgr.sortSongs();
+					h.game.saveMgr.requestSave();
+				}, save: save);
+				Assert.True(System.IO.File.Exists(System.IO.Path.Combine(save, "Beat Hazard", "savegame.sav")));
+
+				GameHarness.Run(h =>
+				{
+					Assert.Equal(0, h.game.playerMgr.getNumSongSaves());
+					h.StartToMainMenu();
+					int score = 0;
+					string album = "", track = "";
+					h.game.playerMgr.getHighestScore(ref score, ref album, ref track);
+					Assert.Equal(123450, score);
+				}, save: save);
+			}
+			finally
+			{
+				Guide.SimulateTrialMode = true;
+			}
+		}
+	}
+}
