@@ -21,6 +21,8 @@ namespace AudioGame.Tests
 				scanned = true;
 				h.WaitForMode(EgameMode.MainMenu, 20000);
 
+				// An empty music folder leaves the bundled album alone.
+				Assert.Equal(1, h.game.music.getNumLocalAlbums());
 				Assert.True(h.game.playerSignedIn);
 				Assert.True(h.game.saveMgr.getStorageDevice());
 				// The menu reads its nine items from the strings resource.

@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
+using Xunit;
+
+namespace AudioGame.Tests
+{
+	public class MusicTests
+	{
+		[Fact]
+		public void LibraryAlbumsAreListedAndTheChosenTrackDrivesTheSpectrum()
+		{
+			string music = GameHarness.TempFolder();
+			Music.MakeAlbum(Path.Combine(music, "a"), "Alpha Album", "First Artist", 2, 8);
+			Music.MakeAlbum(Path.Combine(music, "b"), "Beta Album", "Second Artist", 1, 8);
+			GameHarness.Run(h =>
+			{
+				h.StartToMainMenu();
+				// The bundled album and the two of the music folder
+				Assert.Equal(3, h.game.music.getNumLocalAlbums());
+				int alpha = Enumerable.Range(0, 3).First(i => h.game.music.getLocalAlbumTitle(i) == "Alpha Album");
+				Assert.Equal("First Artist", h.game.music.getLocalAlbumArtist(alpha));
+
+				h.Tap(Buttons.DPadDown);
+				h.Tap(Buttons.A);
+				h.WaitForMode(EgameMode.SelectMusic);
+				for (int i = 0; i < alpha; i++)
+					h.Tap(Buttons.DPadDown);
+				h.Tap(Buttons.A);
+				h.WaitFor(() => h.game.music.getLocalNumTracks() > 0, "track list");
+				Assert.Equal(2, h.game.music.getLocalNumTracks());
+				Assert.Equal("Track 1", h.game.music.getLocalTrackTitle(0));
+				Assert.Equal("00:08", h.game.music.getLocalTrackDuration(0));
+
+				h.Tap(Buttons.A);
+				h.WaitForMode(EgameMode.Difficulty);
+				h.Tap(Buttons.A);
+				h.WaitForMode(EgameMode.Playing);
+				Assert.Equal("Track 1", h.game.music.getCurrSongTitle());
+
+				// Loud noise for four seconds, then a quiet tone
+				List<float> loud = new List<float>(), quiet = new List<float>();
+				while (MediaPlayer.PlayPosition.TotalSeconds < 7.5 && MediaPlayer.State == MediaState.Playing)
+				{
+					double at = MediaPlayer.PlayPosition.TotalSeconds;
+					float power = Enumerable.Range(0, 256).Average(i => h.game.music.getFreqPower(i));
+					if (at > 0.5 && at < 3)
+						loud.Add(power);
+					if (at > 6)
+						quiet.Add(power);
+					h.Frames(1);
+					System.Threading.Thread.Sleep(5);
+				}
+				Assert.NotEmpty(loud);
+				Assert.NotEmpty(quiet);
+				Assert.True(loud.Average() > 3 * quiet.Average(), "loud " + loud.Average() + ", quiet " + quiet.Average());
+			}, music: music);
+		}
+	}
+}
