@@ -165,9 +165,9 @@ namespace AudioGame.Tests
 		}
 
 		/// <summary>
-		/// From the splash through the press start screen and the library scan to the main menu.
+		/// Start on the splash, and again on the press start screen.
 		/// </summary>
-		public void StartToMainMenu()
+		public void PressStart()
 		{
 			WaitForMode(EgameMode.MivaVex);
 			// The splash reads no input for its first second.
@@ -175,6 +175,14 @@ namespace AudioGame.Tests
 			Tap(Buttons.Start);
 			WaitForMode(EgameMode.PressStart);
 			Tap(Buttons.Start);
+		}
+
+		/// <summary>
+		/// From the splash through the press start screen and the library scan to the main menu.
+		/// </summary>
+		public void StartToMainMenu()
+		{
+			PressStart();
 			WaitForMode(EgameMode.MainMenu, 20000);
 		}
 

@@ -12,11 +12,7 @@ namespace AudioGame.Tests
 			bool scanned = false;
 			GameHarness.Run(h =>
 			{
-				h.WaitForMode(EgameMode.MivaVex);
-				h.Frames(30);
-				h.Tap(Buttons.Start);
-				h.WaitForMode(EgameMode.PressStart);
-				h.Tap(Buttons.Start);
+				h.PressStart();
 				h.WaitFor(() => h.game.gameMode == EgameMode.Loading, "library scan");
 				scanned = true;
 				h.WaitForMode(EgameMode.MainMenu, 20000);
@@ -42,11 +38,7 @@ namespace AudioGame.Tests
 			Music.MakeAlbum(Path.Combine(pc, "Shared"), "Shared Album", "PC Artist", 1);
 			GameHarness.Run(h =>
 			{
-				h.WaitForMode(EgameMode.MivaVex);
-				h.Frames(30);
-				h.Tap(Buttons.Start);
-				h.WaitForMode(EgameMode.PressStart);
-				h.Tap(Buttons.Start);
+				h.PressStart();
 				h.WaitForMode(EgameMode.SelectMediaSource);
 			}, pcMusic: pc);
 		}
