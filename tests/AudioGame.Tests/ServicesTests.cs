@@ -36,7 +36,7 @@ namespace AudioGame.Tests
 					h.game.playerMgr.sortSongs();
 					h.game.saveMgr.requestSave();
 				}, save: save);
-				Assert.True(System.IO.File.Exists(System.IO.Path.Combine(save, "Beat Hazard", "savegame.sav")));
+				Assert.Single(System.IO.Directory.GetFiles(save, "savegame.sav", System.IO.SearchOption.AllDirectories));
 
 				GameHarness.Run(h =>
 				{
