@@ -95,10 +95,10 @@ put(os.path.join(out, 'SpriteSheet.xnb'), xnb(
     ['SpriteSheetRuntime.SpriteSheetReader, AudioGame', 'Microsoft.Xna.Framework.Content.Texture2DReader'],
     v7(1) + v7(2) + tex + struct.pack('<i', len(rects)) + b''.join(struct.pack('<iiii', *r) for r in rects)))
 
-# ---- Songs: silent Ogg Vorbis of 60 to 114 s, and a Song .xnb (file name beside it, length in ms). ----
+# ---- Songs: silent Ogg Vorbis of 150 to 285 s, and a Song .xnb (file name beside it, length in ms). ----
 RATE = 22050
 for i, name in enumerate(dict.fromkeys(re.findall(r'Load<[\w.]*Song>\("Music\\\\(\w+)"\)', code))):
-    secs = 60 + 6 * (i % 10)
+    secs = 150 + 15 * (i % 10)
     ogg, song = os.path.join(out, 'Music', name + '.ogg'), os.path.join(out, 'Music', name + '.xnb')
     data = xnb(['Microsoft.Xna.Framework.Content.SongReader', 'Microsoft.Xna.Framework.Content.Int32Reader'],
                v7(1) + string(name + '.ogg') + v7(2) + struct.pack('<i', secs * 1000))
