@@ -506,21 +506,15 @@ namespace AudioGame
         }
 
 		/// <summary>
-		/// Busy loop that redraws the waiting screen until keepWaiting is cleared. It draws only
-		/// while mainDrawing is false so it never renders during Draw. On exit it clears
-		/// threadAlive, which lets Draw resume.
+		/// Waits on its own thread until keepWaiting is cleared. MonoGame's device takes calls only
+		/// from the game's own thread, so it draws nothing: Draw shows the waiting screen in the
+		/// keepWaitingCount frames. On exit it clears threadAlive, which lets Draw resume.
 		/// </summary>
 		public void doWaiting()
 		{
 			while (keepWaiting)
 			{
-				if (mainDrawing == false)
-				{
-					GraphicsDevice.Clear(Color.Black);
-					
-					drawWaiting();
-					GraphicsDevice.Present();
-				}
+				System.Threading.Thread.Sleep(1);
 			}
 			threadAlive = false;
 		}
@@ -603,8 +597,8 @@ namespace AudioGame
 				return;
 			}
 
-			// Tells doWaiting that the device is in use until the end of this method. Every early
-			// return below must clear it again.
+			// Marks the device in use until the end of this method. Every early return below must
+			// clear it again.
 			mainDrawing = true;
 
 			if (gameMode == EgameMode.Playing)
@@ -712,10 +706,11 @@ namespace AudioGame
 
 			graphics.GraphicsDevice.Clear(Color.Black);
 
-			// Frames left while keepWaitingCount is above zero show only the cleared black screen.
+			// Frames left while keepWaitingCount is above zero show only the waiting screen.
 			if (keepWaitingCount > 0)
 			{
 				keepWaitingCount--;
+				drawWaiting();
 				base.Draw(gameTime);
 				mainDrawing = false;
 				return;

@@ -32,14 +32,48 @@ namespace AudioGame.Tests
 		}
 
 		[Fact]
-		public void APcMusicFolderIsOfferedAsAMediaSourceAfterPressStart()
+		public void APcMusicFolderIsOfferedAfterPressStartAndItsAlbumIsScannedListedAndPlayed()
 		{
 			string pc = GameHarness.TempFolder();
-			Music.MakeAlbum(Path.Combine(pc, "Shared"), "Shared Album", "PC Artist", 1);
+			Music.MakeAlbum(Path.Combine(pc, "Shared"), "Shared Album", "PC Artist", 2);
 			GameHarness.Run(h =>
 			{
 				h.PressStart();
 				h.WaitForMode(EgameMode.SelectMediaSource);
+				h.Tap(Buttons.DPadDown);
+				h.Tap(Buttons.A);
+				h.WaitForMode(EgameMode.MainMenu);
+				h.Tap(Buttons.DPadDown);
+				h.Tap(Buttons.A);
+				h.WaitForMode(EgameMode.SelectMusicPC);
+
+				// The first A fetches the album's details, the second opens its tracks.
+				CUIMenu albums = h.game.musicSelectPCUI.albumMenu;
+				Assert.Equal(1, albums.getNumItems());
+				h.Tap(Buttons.A);
+				h.WaitFor(() => albums.getItem(0).getTxt() == "Shared Album", "album details");
+				h.Tap(Buttons.A);
+				h.WaitFor(() => h.game.music.getLocalNumTracks() > 0, "track list");
+				Assert.Equal(2, h.game.music.getLocalNumTracks());
+				Assert.Equal("00:04", h.game.music.getLocalTrackDuration(1));
+
+				h.Tap(Buttons.A);
+				h.WaitForMode(EgameMode.Difficulty);
+				h.Tap(Buttons.A);
+				h.WaitForMode(EgameMode.Playing);
+				Assert.Equal("Track 1", h.game.music.getCurrSongTitle());
+
+				// Trial ends the track halfway; the rank screen then scans the album again.
+				h.WaitForMode(EgameMode.Error, 100000);
+				h.Tap(Buttons.A);
+				h.WaitForMode(EgameMode.GameOver);
+				h.Tap(Buttons.A);
+				if (h.game.gameMode == EgameMode.GameOver)
+					h.Tap(Buttons.A);
+				h.WaitForMode(EgameMode.Rank);
+				h.Tap(Buttons.A);
+				h.WaitForMode(EgameMode.SelectMusicPC);
+				Assert.Equal("Shared Album", albums.getItem(0).getTxt());
 			}, pcMusic: pc);
 		}
 
