@@ -4,7 +4,7 @@
 // through the content manager. Samples holds 256 samples of the waveform (-1..1, channels mixed) and
 // Frequencies the spectrum of 1024 samples in 256 bands from 20 Hz to 20 kHz, log-spaced, each
 // the band's peak level over a 60 dB range (0..1; a full-scale sine gives 1). Silence, a paused or
-// stopped player and a song without its file give zeros.
+// stopped player, a song's last 1024 samples and a song without its file give zeros.
 using System;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
@@ -93,7 +93,9 @@ namespace Microsoft.Xna.Framework.Media
 				double kept = Math.Clamp(heard, decoded - lag, decoded);
 				clockOffset += kept - heard;
 				long at = (long)(kept * reader.SampleRate);
-				if (at >= reader.TotalSamples)
+				// NVorbis 0.10.4 can spin for ever in a seek and read near the end once a read has met
+				// the end of the stream, so no read reaches it: the last N samples give zeros.
+				if (at + N >= reader.TotalSamples)
 					return;
 				if (pcm.Length < N * channels)
 					pcm = new float[N * channels];

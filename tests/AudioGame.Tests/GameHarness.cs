@@ -187,13 +187,16 @@ namespace AudioGame.Tests
 		}
 
 		/// <summary>
-		/// From the main menu into play: Play, the first album, its first track, Normal.
+		/// From the main menu into play: Play, the album (the first unless named), its first
+		/// track, Normal.
 		/// </summary>
-		public void MainMenuToPlay()
+		public void MainMenuToPlay(int album = 0)
 		{
 			Tap(Buttons.DPadDown);
 			Tap(Buttons.A);
 			WaitForMode(EgameMode.SelectMusic);
+			for (int i = 0; i < album; i++)
+				Tap(Buttons.DPadDown);
 			Tap(Buttons.A);
 			WaitFor(() => game.music.getLocalNumTracks() > 0, "track list");
 			Tap(Buttons.A);

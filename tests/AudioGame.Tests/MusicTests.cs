@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Xunit;
@@ -57,6 +58,38 @@ namespace AudioGame.Tests
 				Assert.NotEmpty(quiet);
 				Assert.True(loud.Average() > 3 * quiet.Average(), "loud " + loud.Average() + ", quiet " + quiet.Average());
 			}, music: music);
+		}
+
+		[Fact]
+		public void ATrackPlayedToItsEndEndsTheGameAndTheRankScreenGoesOnToTheMusicSelect()
+		{
+			string music = GameHarness.TempFolder();
+			Music.MakeAlbum(Path.Combine(music, "a"), "Short Album", "Artist", 2, 3);
+			Guide.SimulateTrialMode = false;
+			try
+			{
+				GameHarness.Run(h =>
+				{
+					h.StartToMainMenu();
+					h.MainMenuToPlay(Enumerable.Range(0, 2).First(i => h.game.music.getLocalAlbumTitle(i) == "Short Album"));
+					Assert.Equal("Track 1", h.game.music.getCurrSongTitle());
+
+					h.WaitForMode(EgameMode.GameOver, 100000);
+					Assert.NotEqual(EgameOverState.Lost, h.game.gameMgr.gameOverState);
+					Assert.Equal(1.0f, h.game.gameMgr.getPercentComplete());
+					// The album's page, when it shows, takes one more A.
+					h.Tap(Buttons.A);
+					if (h.game.gameMode == EgameMode.GameOver)
+						h.Tap(Buttons.A);
+					h.WaitForMode(EgameMode.Rank);
+					h.Tap(Buttons.A);
+					h.WaitForMode(EgameMode.SelectMusic);
+				}, music: music);
+			}
+			finally
+			{
+				Guide.SimulateTrialMode = true;
+			}
 		}
 	}
 }
