@@ -1,7 +1,9 @@
 // Stand-in for XNA 3.1's GamerServices: the console's sign-in, Live and marketplace service,
 // which is not rebuilt. Each pad that connects gets one local profile, not on Live, that stays
-// signed in. The game is always in trial mode: the marketplace buys nothing, and only a test's own
-// call of Guide.SimulateTrialMode can turn trial off. No message is ever sent.
+// signed in until SignedInGamer.SignOut, the Guide's sign out, signs it out; the pad then signs in
+// again when it presses Start or A. The game is always in trial mode: the marketplace buys
+// nothing, and only a test's own call of Guide.SimulateTrialMode can turn trial off. No message is
+// ever sent.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,8 +20,11 @@ namespace Microsoft.Xna.Framework.GamerServices
 		{
 			for (PlayerIndex pad = PlayerIndex.One; pad <= PlayerIndex.Four; pad++)
 			{
-				if (Gamer.SignedInGamers[pad] == null && GamePad.GetState(pad).IsConnected)
+				GamePadState state = GamePad.GetState(pad);
+				if (Gamer.SignedInGamers[pad] == null && state.IsConnected && (!SignedInGamer.signedOut[(int)pad]
+					|| state.Buttons.Start == ButtonState.Pressed || state.Buttons.A == ButtonState.Pressed))
 				{
+					SignedInGamer.signedOut[(int)pad] = false;
 					Gamer.SignedInGamers.gamers.Add(new SignedInGamer(pad));
 				}
 			}
@@ -41,6 +46,26 @@ namespace Microsoft.Xna.Framework.GamerServices
 		public bool IsSignedInToLive { get { return false; } }
 
 		public static event EventHandler<SignedOutEventArgs> SignedOut;
+
+		internal static bool[] signedOut = new bool[4];
+
+		/// <summary>
+		/// The Guide's sign out: the pad's profile leaves SignedInGamers and SignedOut is raised.
+		/// </summary>
+		public static void SignOut(PlayerIndex playerIndex)
+		{
+			SignedInGamer gamer = SignedInGamers[playerIndex];
+			if (gamer == null)
+			{
+				return;
+			}
+			SignedInGamers.gamers.Remove(gamer);
+			signedOut[(int)playerIndex] = true;
+			if (SignedOut != null)
+			{
+				SignedOut(null, new SignedOutEventArgs { Gamer = gamer });
+			}
+		}
 	}
 
 	public class SignedOutEventArgs : EventArgs

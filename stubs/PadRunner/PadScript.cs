@@ -8,6 +8,7 @@
 //   <seconds> <pad 1-4> stick left|right <x> <y>   hold a stick, -1..1, y up is +1 (0 0 lets go)
 //   <seconds> <pad 1-4> trigger left|right <v>  hold a trigger, 0..1
 //   <seconds> <pad 1-4> attach | detach         plug the pad in, unplug it
+//   <seconds> <pad 1-4> signout                 sign the pad's profile out, as the Guide does
 //   <seconds> quit                              end the game (Game.Exit)
 // Buttons: A B X Y Start Back Guide LeftShoulder RightShoulder LeftStick RightStick Up Down Left
 // Right (DPadUp.. also accepted). A pad the script names is plugged in at start unless its first
@@ -17,6 +18,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 
 namespace PadRunner
 {
@@ -106,6 +108,7 @@ namespace PadRunner
             {
                 case "attach": pad.Attach(); break;
                 case "detach": pad.Detach(); break;
+                case "signout": SignedInGamer.SignOut((PlayerIndex)s.Pad); break;
                 case "press": pad.Button(s.Button, true); break;
                 case "release": pad.Button(s.Button, false); break;
                 case "tap":
@@ -166,6 +169,7 @@ namespace PadRunner
             {
                 case "attach":
                 case "detach":
+                case "signout":
                     args = 0;
                     break;
                 case "press":

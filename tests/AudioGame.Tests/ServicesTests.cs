@@ -1,3 +1,4 @@
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -19,6 +20,31 @@ namespace AudioGame.Tests
 				h.WaitForMode(EgameMode.MainMenu);
 				Assert.True(h.game.isTrialMode);
 			});
+		}
+
+		[Fact]
+		public void SigningPlayerOneOutShowsTheSignInErrorAndReturnsToPressStart()
+		{
+			GameHarness.Run(h =>
+			{
+				h.StartToMainMenu();
+				SignedInGamer.SignOut(PlayerIndex.Two);
+				h.Frames(20);
+				Assert.Equal(EgameMode.MainMenu, h.game.gameMode);
+				Assert.Null(Gamer.SignedInGamers[PlayerIndex.Two]);
+				h.Tap(Buttons.A, 1);
+				Assert.NotNull(Gamer.SignedInGamers[PlayerIndex.Two]);
+
+				SignedInGamer.SignOut(PlayerIndex.One);
+				h.WaitForMode(EgameMode.Error);
+				Assert.Null(Gamer.SignedInGamers[PlayerIndex.One]);
+				h.Tap(Buttons.A);
+				h.WaitForMode(EgameMode.PressStart);
+				// Start or A signs a pad in again.
+				h.Tap(Buttons.Start);
+				h.WaitForMode(EgameMode.MainMenu, 20000);
+				Assert.True(h.game.playerSignedIn);
+			}, numPads: 2);
 		}
 
 		[Fact]
