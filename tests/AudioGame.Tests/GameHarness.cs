@@ -205,6 +205,18 @@ namespace AudioGame.Tests
 			WaitForMode(EgameMode.Playing);
 		}
 
+		/// <summary>
+		/// From the game over screen to the rank screen: A, and one more for the album's page when
+		/// it shows.
+		/// </summary>
+		public void GameOverToRank()
+		{
+			Tap(Buttons.A);
+			if (game.gameMode == EgameMode.GameOver)
+				Tap(Buttons.A);
+			WaitForMode(EgameMode.Rank);
+		}
+
 		// The virtual pad's buttons, in SDL's order
 		static readonly Buttons[] ButtonOrder =
 		{

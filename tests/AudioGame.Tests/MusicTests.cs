@@ -77,11 +77,7 @@ namespace AudioGame.Tests
 					h.WaitForMode(EgameMode.GameOver, 100000);
 					Assert.NotEqual(EgameOverState.Lost, h.game.gameMgr.gameOverState);
 					Assert.Equal(1.0f, h.game.gameMgr.getPercentComplete());
-					// The album's page, when it shows, takes one more A.
-					h.Tap(Buttons.A);
-					if (h.game.gameMode == EgameMode.GameOver)
-						h.Tap(Buttons.A);
-					h.WaitForMode(EgameMode.Rank);
+					h.GameOverToRank();
 					h.Tap(Buttons.A);
 					h.WaitForMode(EgameMode.SelectMusic);
 				}, music: music);

@@ -67,10 +67,7 @@ namespace AudioGame.Tests
 				h.WaitForMode(EgameMode.Error, 100000);
 				h.Tap(Buttons.A);
 				h.WaitForMode(EgameMode.GameOver);
-				h.Tap(Buttons.A);
-				if (h.game.gameMode == EgameMode.GameOver)
-					h.Tap(Buttons.A);
-				h.WaitForMode(EgameMode.Rank);
+				h.GameOverToRank();
 				h.Tap(Buttons.A);
 				h.WaitForMode(EgameMode.SelectMusicPC);
 				Assert.Equal("Shared Album", albums.getItem(0).getTxt());
