@@ -118,9 +118,8 @@ namespace AudioGame
 
             if (gotPercentComplete == false)
             {
-                // A new record needs the song position to be more than 1 ahead of the stored
-                // completion. This only means something if both values are on the same scale.
-                if (game.music.getCurrSongPercentComplete() + 1 < game.music.getSongFloatLeft())
+                // A new record needs the song position (0..1) to pass the stored completion.
+                if (game.music.getCurrSongPercentComplete() < game.music.getSongFloatLeft())
                 {
                     Vector2 strPos = new Vector2();
                     gotPercentComplete = true;

@@ -162,8 +162,8 @@ namespace AudioGame
         {
             col = game.music.getSamplePowerColor(soundIdx, 0);
             s = scale;
-            // Alpha is 255 at timer 0.5; a timer above 0.5 overflows the byte cast.
-            col.A = (byte)(timer*2.0f*255.0f);
+            // Alpha is 255 from timer 1 down to 0.5, then fades out.
+            col.A = (byte)(Math.Min(timer*2.0f, 1.0f)*255.0f);
             game.spriteDraw(null, pos, col, (float)rot, (float)s, false, false, 15, Esprite.glow);
         }
 

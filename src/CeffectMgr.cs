@@ -320,10 +320,7 @@ namespace AudioGame
             // bScale is the upper bound of extra random scale per piece; size 90 gives up to 1.0.
             float bScale = size / 90.0f;
 
-            // vel is scaled by frameComp here and again in launchDebris, so debris velocity
-            // carries frameComp squared.
-            vel.X *= game.frameComp;
-            vel.Y *= game.frameComp;
+            // vel is scaled by frameComp in launchDebris.
 
             // Piece count is 2 plus one per 6 units of size, capped at 5 in coop and 10 otherwise.
             // For example, size 30 gives 7 pieces, or 5 in coop.

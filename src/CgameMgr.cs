@@ -368,7 +368,7 @@ public class CgameMgr
                 rPat.startYinc = -rPat.startYinc;
              }
 
-             pInst.timer = pat[patIdx].fireDelay;
+             pInst.timer = lPat.fireDelay;
 
              EshipType   shipType;
 
@@ -438,8 +438,9 @@ public class CgameMgr
 
              bool doRightWing=true;
 
-             // A mini boss spawns a second copy only in mirrored patterns.
-             if ((pInst.isMiniBoss==true)&&(pInst.mirror==false))
+             // A mini boss spawns a second copy only in mirrored patterns, and none while either
+             // player is invincible.
+             if ((pInst.isMiniBoss==true)&&((pInst.mirror==false)||game.isEitherPlayerInvincible()))
                doRightWing=false;
 
              if (doRightWing)

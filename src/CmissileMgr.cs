@@ -148,12 +148,11 @@ namespace AudioGame
         // used in Cgame::addGameOverMsg() to add points for getting dead
         public int getNumAiMissiles()
         {
-            // Checks type only and not inUse, so idle slots that last held a blob are counted as
-            // well.
+            // Only blobs in flight count; idle slots keep the type they last held.
             int cnt = 0;
             foreach (Cmissile msl in missile)
             {
-                if (msl.getType() == EMissleType.AIBlob) { cnt++; }
+                if (msl.inUse && msl.getType() == EMissleType.AIBlob) { cnt++; }
             }
             return cnt;
         }

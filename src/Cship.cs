@@ -2136,14 +2136,13 @@ namespace AudioGame
                                         -1, 
                                         elementInst[i].rot, 
                                         this.aimAtPlayer1);
-                            // The new missile's velocity is read back and scaled through this.vel,
-                            // which overwrites the boss's own velocity with the last missile's
-                            // speed. Scales range from 2.1 to 46.65, so the salvo streams out
-                            // along one line at growing speeds.
-                            this.vel = game.shipMgr.ship[idx].getVel();
-                            this.vel.X *= (2.1f + (ang * 0.135f));
-                            this.vel.Y *= (2.1f + (ang * 0.135f));
-                            game.shipMgr.ship[idx].setVel(this.vel);
+                            // The new missile's velocity is read back and scaled. Scales range from
+                            // 2.1 to 46.65, so the salvo streams out along one line at growing
+                            // speeds.
+                            Vector2 missileVel = game.shipMgr.ship[idx].getVel();
+                            missileVel.X *= (2.1f + (ang * 0.135f));
+                            missileVel.Y *= (2.1f + (ang * 0.135f));
+                            game.shipMgr.ship[idx].setVel(missileVel);
                         }
                         else
                         {

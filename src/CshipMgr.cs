@@ -39,6 +39,8 @@ namespace AudioGame {
 
 		private Game1 game;
 		public	int numActiveShips;
+		// Counts every ship made, so process() can tell how many its ships spawned.
+		private int numShipsCreated;
 		/// <summary>
 		/// Indices here must match the order of esprite assignments in loadContent. Both fill slots
 		/// by a running counter.
@@ -462,10 +464,11 @@ namespace AudioGame {
 
 			int	i;
 			int nums = 0;
-			// The count is snapshotted before the loop. Ships created during ship.process() then
-			// do not end the scan early, but ships freed there can make it scan further than
-			// needed.
+			// The count is snapshotted before the loop, and ships created during ship.process()
+			// are added to it, as the scan may meet them; ships freed there can make it scan
+			// further than needed.
 			int ne = numActiveShips;
+			int created = numShipsCreated;
 
 			bossActive = false;
 			for (i = 0; i < MaxShips; i++) {
@@ -485,7 +488,7 @@ namespace AudioGame {
 					// Stops once every counted ship has been seen, so the pool is not walked to
 					// 500 each frame. This depends on numActiveShips matching the real count of
 					// inUse slots.
-					if (nums == ne) break;
+					if (nums == ne + numShipsCreated - created) break;
 				}
 			}
 
@@ -574,6 +577,7 @@ namespace AudioGame {
 					
 					ship[i].createShip(type, humanControl, x, y, patId, shipRot, aimAtPlayer1);
 					numActiveShips++;
+					numShipsCreated++;
 				
 					return i;
 				}
@@ -607,13 +611,12 @@ namespace AudioGame {
 					nums++;
 					if (firedFromId != i) {
 						if (ship[firedFromId].isHuman != ship[i].isHuman) {
-							// A SuperBomb2 uses damage 100 against a MiniBoss. Because damage is a
-							// parameter that is overwritten, any ship tested after that point also
-							// receives 100.
+							// A SuperBomb2 uses damage 100 against a MiniBoss only.
+							float shipDamage = damage;
 							if (type == EMissleType.SuperBomb2 && ship[i].shipType == EshipType.MiniBoss) {
-								damage = 100;
+								shipDamage = 100;
 							}
-							if (ship[i].checkCollisions(missilePos,	damage) == true) {
+							if (ship[i].checkCollisions(missilePos,	shipDamage) == true) {
 								hit = true;
 								break;
 							}

@@ -41,11 +41,10 @@ namespace AudioGame
         {
 
             // Subdivide the spline
-            float d = 1.0f / NumSegments;
+            float d = 1.0f / (NumSegments - 1);
             float t = 0;
 
-            // t runs from 0 up to 49/50 and never reaches 1, so the last sample stops short of
-            // CP[3] and the length falls a little short of the full curve.
+            // t runs from 0 to 1, so the last sample lands on CP[3].
             for (int i = 0; i < NumSegments; i++)
             {
                 float it = 1.0f - t;

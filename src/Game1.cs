@@ -1091,7 +1091,7 @@ namespace AudioGame
 					motionBlurTimer -= frameTimeX * motionBlurSpeed;
 
 					Color col = colWhite;
-					col.A = (byte)(250 * motionBlurTimer);
+					col.A = (byte)(250 * Math.Max(motionBlurTimer, 0));
 
 					// slight zoom effect
 					spriteBatch.Draw(blurResolveTexture, motionBlurPos, null, col, 0, motionBlurPos, 1 + (motionBlurTimer * 0.02f), SpriteEffects.None, 0.0f);
@@ -1577,7 +1577,7 @@ namespace AudioGame
 
 		/// <summary>
 		/// Splits seconds into hours, minutes and seconds. Example: 125.7 gives "02:05", with
-		/// minutes and seconds padded to two digits.
+		/// minutes and seconds padded to two digits; with hours, 3725 gives "1:02:05".
 		/// </summary>
 		public void convertTimeToString(float t, ref string txt, int stringSize, bool incHours)
 		{
@@ -1592,7 +1592,7 @@ namespace AudioGame
 
 			if (hours > 0 || incHours)
 			{
-				txt = hours + "" + mins + "" + secs;
+				txt = hours + ":" + mins.ToString("00") + ":" + secs.ToString("00");
 				return;
 			}
 

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using PadRunner;
@@ -68,6 +69,32 @@ namespace AudioGame.Tests
 				h.game.waveBusterMgr.checkWaveKill(1001, new Vector2(320, 300));
 				Assert.Equal(before, h.game.gameMgr.score);
 			});
+		}
+
+		[Fact]
+		public void PassingATracksStoredCompletionShowsANewTrackRecord()
+		{
+			string music = GameHarness.TempFolder();
+			Music.MakeAlbum(Path.Combine(music, "a"), "Record Album", "Artist", 1, 8);
+			GameHarness.Run(h =>
+			{
+				h.StartToMainMenu();
+				// The track was played to 1% before.
+				h.game.playerMgr.addSaveSong("Track 1", "Record Album", "Artist", 100, 0.01f, false);
+				h.MainMenuToPlay(Enumerable.Range(0, 2).First(i => h.game.music.getLocalAlbumTitle(i) == "Record Album"));
+				System.Reflection.FieldInfo record = typeof(CHUDMgr).GetField("gotPercentComplete", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+				h.WaitFor(() => (bool)record.GetValue(h.game.HUDMgr), "new track record", 3000);
+
+				// Past an hour the time reads as hours, minutes and seconds.
+				string time = "";
+				h.game.convertTimeToString(3725, ref time, 100, false);
+				Assert.Equal("1:02:05", time);
+
+				// Blobs taken off the screen no longer hold back the enemies' fire.
+				h.game.missileMgr.fireMissile(EMissleType.AIBlob, new Vector2(640, 100), 0, 2);
+				h.game.missileMgr.removeAIBlobs();
+				Assert.Equal(0, h.game.missileMgr.getNumAiMissiles());
+			}, music: music);
 		}
 
 		[Fact]
