@@ -46,8 +46,8 @@ namespace AudioGame
 				}
 			}
 
-			//if it managed to get through the loop, they're equal
-			return 0;
+			//if it managed to get through the loop, the shorter title comes first
+			return a1.title.Length.CompareTo(a2.title.Length);
 
 		}
 	}

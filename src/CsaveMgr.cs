@@ -230,7 +230,7 @@ namespace AudioGame
 	            string filename = System.IO.Path.Combine(container.Path, name);
 	
 	            // Write out the file
-	            System.IO.FileStream file=System.IO.File.Open(filename, System.IO.FileMode.Create);
+	            using System.IO.FileStream file=System.IO.File.Open(filename, System.IO.FileMode.Create);
 	            System.IO.BinaryWriter writer=new System.IO.BinaryWriter(file);	
 	
 				//save each achievment state
@@ -311,7 +311,7 @@ namespace AudioGame
 				}
 
 		
-				System.IO.FileStream file=System.IO.File.Open(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+				using System.IO.FileStream file=System.IO.File.Open(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read);
 				System.IO.BinaryReader reader=new System.IO.BinaryReader(file);
 				SaveGameData loadData = new SaveGameData();
 				// A file that fails partway leaves the fields read so far in place and the rest
@@ -387,7 +387,7 @@ namespace AudioGame
 			{
 				//save into device
 				string filename = System.IO.Path.Combine(container.Path, "PCList.sav");
-	            System.IO.FileStream file=System.IO.File.Open(filename, System.IO.FileMode.Create);
+	            using System.IO.FileStream file=System.IO.File.Open(filename, System.IO.FileMode.Create);
 	            System.IO.BinaryWriter writer=new System.IO.BinaryWriter(file);	
 				
 				int cnt=0;
@@ -455,17 +455,16 @@ namespace AudioGame
 				return;
 			}
 		
-			System.IO.FileStream file=System.IO.File.Open(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-			System.IO.BinaryReader reader=new System.IO.BinaryReader(file);
-			SaveGameData loadData = new SaveGameData();			
-			
-			int i,j;
-			// These two reads and the file opens are outside the try, so a file shorter than eight
-			// bytes throws to the caller.
-			int totalcnt = reader.ReadInt32();
-			int cnt1 = reader.ReadInt32();
 			try
 			{
+				using System.IO.FileStream file=System.IO.File.Open(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+				System.IO.BinaryReader reader=new System.IO.BinaryReader(file);
+				SaveGameData loadData = new SaveGameData();			
+			
+				int i,j;
+				// A file shorter than eight bytes throws here and goes to the catch.
+				int totalcnt = reader.ReadInt32();
+				int cnt1 = reader.ReadInt32();
 				if(totalcnt == game.music.mediaLibrary.Albums.Count())
 				{
 					for(i=0;i<cnt1;i++)
@@ -490,6 +489,8 @@ namespace AudioGame
 				{
 					totalcnt++;
 				}
+				//no problems with save data - success
+				file.Close();
 			}
 			catch(Exception)
 			{
@@ -497,8 +498,6 @@ namespace AudioGame
 				game.music.PCMediaLibraryLost();
 				return;
 			}
-			//no problems with save data - success
-			file.Close();
 		}		
 		
 		/// <summary>

@@ -16,12 +16,16 @@ namespace AudioGame.Tests
 			string music = GameHarness.TempFolder();
 			Music.MakeAlbum(Path.Combine(music, "a"), "Alpha Album", "First Artist", 2, 8);
 			Music.MakeAlbum(Path.Combine(music, "b"), "Beta Album", "Second Artist", 1, 8);
+			// A title that the bundled album's title starts with
+			Music.MakeAlbum(Path.Combine(music, "c"), Cmusic.defaultAlbumName.Substring(0, 4), "Third Artist", 1, 1);
 			GameHarness.Run(h =>
 			{
 				h.StartToMainMenu();
-				// The bundled album and the two of the music folder
-				Assert.Equal(3, h.game.music.getNumLocalAlbums());
-				int alpha = Enumerable.Range(0, 3).First(i => h.game.music.getLocalAlbumTitle(i) == "Alpha Album");
+				// The bundled album and the three of the music folder, by title
+				Assert.Equal(4, h.game.music.getNumLocalAlbums());
+				List<string> titles = Enumerable.Range(0, 4).Select(i => h.game.music.getLocalAlbumTitle(i)).ToList();
+				Assert.Equal(titles.OrderBy(t => t, System.StringComparer.Ordinal), titles);
+				int alpha = titles.IndexOf("Alpha Album");
 				Assert.Equal("First Artist", h.game.music.getLocalAlbumArtist(alpha));
 
 				h.Tap(Buttons.DPadDown);
