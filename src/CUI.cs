@@ -138,11 +138,10 @@ namespace AudioGame
             int pos = 0;
             // Scroll offset is the total height of the items above the selection: 50 for a plain
             // item, 95 for one with sub text.
-            for (int idx = 0; idx < selectIdx; idx++)
+            for (int idx = 0; idx < selectIdx && idx < item.Count; idx++)
             {
-                // An item whose sub text is null counts as 95 here, while draw() treats null as
-                // having no sub text.
-                if (item[idx].getSubTxt() == "")
+                // A null sub text counts as none, as in draw().
+                if (string.IsNullOrEmpty(item[idx].getSubTxt()))
                 {
                     pos += 50;
                 }
@@ -158,8 +157,8 @@ namespace AudioGame
 
             if (!active) { return; }
 
-            // Keeps the selection in range after items are removed; with no items it becomes -1.
-            selectIdx = Math.Min(selectIdx, item.Count - 1);
+            // Keeps the selection in range after items are removed; with no items it stays 0.
+            selectIdx = Math.Max(0, Math.Min(selectIdx, item.Count - 1));
 
             if (!selectButtonDown && game.padState[0].IsButtonDown(Buttons.A)) { selectButtonDown = true; }
             if ((selectButtonDown) && (!game.padState[0].IsButtonDown(Buttons.A))) { selectPressed = true; }

@@ -235,7 +235,7 @@ namespace AudioGame
                     awardName = strings.Complete;
 
                     Ds = game.music.getLocalTrackDuration(i);
-                    Ds.Remove(5, Ds.Length - 5);
+                    Ds = Ds.Remove(5, Ds.Length - 5);
                     Ds = Ds + "    " + strings.Score_lwr + ":" + score + "   " + awardName + ":" + sp;
 
 

@@ -172,9 +172,7 @@ namespace AudioGame
           strLine2 = percentDone.ToString() + "%";
 
           strLine  = game.music.getLocalTrackDuration(i);
-          // String.Remove returns a new string and its result is not kept here, so strLine keeps
-          // the full duration.
-          strLine.Remove(5,strLine.Length-5);
+          strLine = strLine.Remove(5,strLine.Length-5);
 
           strLine = strLine + "    "+strings.Score_lwr+":" + scoreString +"   "+strings.Complete+":"+strLine2;
 

@@ -103,9 +103,10 @@ namespace AudioGame
 				if (!game.music.checkMediaLibrary(false))				//refresh media library list
 				{
 					// When the library check fails, the thread is stopped and the screen stays as
-					// it is, without resets or a mode change.
+					// it is, without resets or a mode change, until A is pressed again.
 					game.keepWaiting = false;
 					while (game.threadAlive == true) ;
+					drawWarning = false;
 					return;
 				}
 				else

@@ -196,9 +196,9 @@ namespace AudioGame
 		public void startTransition(EgameMode mode)
 		{
 			game.audioMgr.playInWoosh();
-			// If a wipe is already running, its pending mode is applied now so it is not lost when
-			// the new target replaces it.
-			if (transitionActive)
+			// If a wipe is already running and has not reached its midpoint, its pending mode is
+			// applied now so it is not lost when the new target replaces it.
+			if (transitionActive && !nextModeSet)
 			{
 				game.midTransitionSetGameMode(nextGameMode);
 			}

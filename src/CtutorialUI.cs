@@ -33,7 +33,7 @@ namespace AudioGame
 			game.spotEffectMgr.doStampInEffect("", game.controller, new Vector2(x, y), game.colWhite, 0, 0.6f, 0.4f, true, false);
 			y += 120;
 			// Net step from the controller image to the first help line is 100, giving 270 +
-			// safeY. draw() must land its first icon on the same Y.
+			// safeY. draw() centres each icon on its two-line row, 20 lower.
 			y -= 20;
 			game.spotEffectMgr.doStampInEffect(strings.VolumePowerUp1, null, new Vector2(xOffset, y), game.colBody, 0, 0.6f, sc, false, false);
 			game.spotEffectMgr.doStampInEffect(strings.VolumePowerUp2, null, new Vector2(xOffset, y+25), game.colBody, 0, 0.5f, sc, false, false);
@@ -86,8 +86,9 @@ namespace AudioGame
 			float ypos;
 			float xOffset = 640;
 			ypos = game.safeY + 20;
-			// These offsets repeat the Y steps of openTutorialScreen (20 + 150 + 120, less the 20
-			// taken back there). Change both together or the icons drift off their text rows.
+			// These offsets repeat the Y steps of openTutorialScreen (20 + 150 + 120) without the 20
+			// taken back there, so each icon is centred between its row's two lines. Change both
+			// together or the icons drift off their text rows.
 			ypos += 150;
 			ypos += 120;
 			pos.Y = ypos;

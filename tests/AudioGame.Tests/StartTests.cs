@@ -1,4 +1,6 @@
 using System.IO;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -27,6 +29,24 @@ namespace AudioGame.Tests
 				Assert.Equal(9, mainMenu.getNumItems());
 				Assert.Equal(strings.Play, mainMenu.getItem(1).getTxt());
 				Assert.All(new[] { 0, 1, 2, 4, 5, 8 }, i => Assert.False(string.IsNullOrEmpty(mainMenu.getItem(i).getTxt())));
+
+				// A menu refilled with fewer items, or filled after it ran empty, keeps a valid
+				// selection; an item with no sub text, null or empty, is one row high.
+				CUIMenu other = new CUIMenu(h.game);
+				for (int i = 0; i < 3; i++)
+					other.addItem(i, "Item", null, true, Color.White);
+				other.setSelectIdx(2);
+				for (int i = 0; i < 40; i++)
+					other.process();
+				Assert.Equal(100f, (float)typeof(CUIMenu).GetField("scrollY", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(other), 1f);
+				other.clearMenuItems();
+				other.addItem(0, "Only", "", true, Color.White);
+				other.process();
+				Assert.Equal("Only", other.getSelectedItem().getTxt());
+				other.clearMenuItems();
+				other.process();
+				other.addItem(0, "Again", "", true, Color.White);
+				Assert.Equal("Again", other.getSelectedItem().getTxt());
 			});
 			Assert.True(scanned);
 		}
@@ -68,10 +88,44 @@ namespace AudioGame.Tests
 				h.Tap(Buttons.A);
 				h.WaitForMode(EgameMode.GameOver);
 				h.GameOverToRank();
+				// While the PC can't be reached the rank screen stays, and saves once for each A.
+				h.game.music.PCLost = true;
+				h.Tap(Buttons.A);
+				h.Frames(20);
+				Assert.Equal(EgameMode.Rank, h.game.gameMode);
+				Assert.False((bool)typeof(CrankUI).GetField("drawWarning", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(h.game.rankUI));
+				h.game.music.PCLost = false;
 				h.Tap(Buttons.A);
 				h.WaitForMode(EgameMode.SelectMusicPC);
 				Assert.Equal("Shared Album", albums.getItem(0).getTxt());
 			}, pcMusic: pc);
+		}
+
+		[Fact]
+		public void ACorruptPcAlbumListLosesThePcSourceWithoutACrash()
+		{
+			string pc = GameHarness.TempFolder();
+			Music.MakeAlbum(Path.Combine(pc, "Shared"), "Shared Album", "PC Artist", 1);
+			string save = GameHarness.TempFolder();
+			Guide.SimulateTrialMode = false;
+			try
+			{
+				GameHarness.Run(h =>
+				{
+					h.PressStart();
+					h.WaitForMode(EgameMode.SelectMediaSource);
+					File.WriteAllBytes(Path.Combine(Directory.GetDirectories(save)[0], "PCList.sav"), new byte[] { 1, 0, 0, 0 });
+					h.Tap(Buttons.DPadDown);
+					h.Tap(Buttons.A);
+					h.WaitForMode(EgameMode.MainMenu);
+					Assert.True(h.game.music.PCLost);
+					Assert.False(h.game.music.PCMode);
+				}, pcMusic: pc, save: save);
+			}
+			finally
+			{
+				Guide.SimulateTrialMode = true;
+			}
 		}
 
 		[Fact]
