@@ -74,8 +74,8 @@ namespace AudioGame {
 		for (int i = 3; i >= 0; i--) {
 			if (button[i].active == true) {
 				v = game.font.MeasureString(button[i].txt);
-				// Text is drawn at scale 0.45. The extra 0.45 factor means only about 45% of the
-				// scaled width is stepped back, so long labels sit partly right of pos.
+				// Text is drawn at scale 0.45, which drawString multiplies by fontScale (0.45), so
+				// this steps back the whole drawn width.
 				pos.X -= v.X * 0.45f * 0.45f ;
 				game.drawString(button[i].txt, pos, 0, col, 0.45f, false, false, true);
 				pos.X -= 30;
